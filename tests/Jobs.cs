@@ -27,7 +27,8 @@ public class Jobs
         Start();
         Do("jump", "wait 15");
         Assert.True(At(player).y > 2);
-        Assert.Contains("player=0.00,0.50", Do("jump", "wait 100"));
+        // A jump in the air latches nothing that would soften the landing.
+        Assert.Contains("player=0.00,0.50", Do("jump", "wait 69"));
     }
 
     [Fact]
