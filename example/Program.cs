@@ -60,7 +60,7 @@ public static class Program
 
     public static string Status()
     {
-        var e = enemy ? enemy.GetComponent<EnemyController>() : null;
+        var e = enemy.GetComponent<EnemyController>();
         return $"frame={Time.frameCount} player={P(player)} facing={(player.transform.localScale.x < 0 ? -1 : 1)}"
             + $" moving={player.GetComponent<Animator>().GetBool("isMoving")} seeds={string.Join(",", counters.Select(c => c.seedType + ":" + c.GetComponent<TextMeshProUGUI>().text))}"
             + $" plant={(plant.GetComponent<Animator>().GetBool("showPlant") ? "grown" : "waiting")} platform={(floor.enabled ? "solid" : "open")}"
