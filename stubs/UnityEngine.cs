@@ -193,8 +193,8 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> contacts = new();
 
         internal static IEnumerable<GameObject> Active() => objects.Where(g => g.Active);
-        internal static IEnumerable<Collider2D> Colliders() => Active().SelectMany(g => g.comps.OfType<Collider2D>()).Where(c => c.enabled);
-        static List<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList();
+        internal static IEnumerable<Collider2D> Colliders() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
         static object Call(Component b, string method, params object[] args) =>
             b && b.gameObject.Active ? b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(b, args) : null;
         static void Send(Component to, string method, object arg) { foreach (var b in to.gameObject.comps.OfType<MonoBehaviour>().ToList()) Call(b, method, arg); }
@@ -233,7 +233,7 @@ namespace UnityEngine
 
         static void Step()
         {
-            foreach (var r in Active().SelectMany(g => g.comps.OfType<Rigidbody2D>()).ToList())
+            foreach (var r in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 r.velocity += new Vector2(0, -9.81f) * (r.gravityScale * Time.deltaTime);
                 r.transform.position += (Vector3)(r.velocity * Time.deltaTime);
