@@ -105,11 +105,11 @@ public class CharacterController : MonoBehaviour
         if (collision.tag=="platform")
         {
             // Entering a platform's trigger turns on its solid colliders; triggers are left alone.
-            BoxCollider2D[] bcc2d = collision.GetComponentsInChildren<BoxCollider2D>();
-            foreach(BoxCollider2D bbC2D in bcc2d)
+            BoxCollider2D[] colliders = collision.GetComponentsInChildren<BoxCollider2D>();
+            foreach(BoxCollider2D boxCollider in colliders)
             {
-                if(!bbC2D.isTrigger)
-                    bbC2D.enabled = true;
+                if(!boxCollider.isTrigger)
+                    boxCollider.enabled = true;
             }
            
         }
