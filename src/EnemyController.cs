@@ -67,6 +67,6 @@ public class EnemyController : MonoBehaviour
     private void Update()
     {
         // Bar width is the remaining fraction, e.g. 25 of 100 gives x scale 0.25.
-        lifeBar.transform.localScale = new Vector3((float)life/(float)originalLife, lifeBar.transform.localScale.y, lifeBar.transform.localScale.z);
+        lifeBar.transform.localScale = new Vector3((float)life/originalLife, lifeBar.transform.localScale.y, lifeBar.transform.localScale.z);
     }
 }
